@@ -113,16 +113,16 @@ namespace CallaLor
                     break;
                 }
 
-                buffer = Encoding.UTF8.GetBytes(_bsw);
+                buffer = Encoding.UTF8.GetBytes(_bsw, 0, _bytesRead);
                 
                 if (_bytesRead == bufferSize)
                 {
-                    sha1.TransformBlock(buffer, 0, _bytesRead, buffer, 0);
+                    sha1.TransformBlock(buffer, 0, buffer.Length, buffer, 0);
                 }
                 else
                 {
                     _lastBlock = true;
-                    sha1.TransformFinalBlock(buffer, 0, _bytesRead);
+                    sha1.TransformFinalBlock(buffer, 0, buffer.Length);
                 }
 
                 if (_lastBlock) { break; }
