@@ -65,9 +65,9 @@ public class ComFunctionTests : IDisposable
     public void Sha1BranchesAgreeOnUtf8TextAndTextBranchSkipsBom()
     {
         byte[] text = Encoding.UTF8.GetBytes("Azərbaycan şəhər\n");
-        String sha1 = "A6AFEA86EF6493463302F5D99E12EC336EFD05F0";
-        Assert.Equal(sha1, com.GetSHA1Hash(Write("az", text), true));
-        Assert.Equal(sha1, com.GetSHA1Hash(Write("az", text), false));
+        String sha1 = "A6AFEA86EF6493463302F5D99E12EC336EFD05F0", path = Write("az", text);
+        Assert.Equal(sha1, com.GetSHA1Hash(path, true));
+        Assert.Equal(sha1, com.GetSHA1Hash(path, false));
         Assert.Equal(sha1, com.GetSHA1Hash(Write("bom", [0xEF, 0xBB, 0xBF, .. text]), false));
     }
 }
