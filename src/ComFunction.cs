@@ -98,9 +98,10 @@ namespace CallaLor
 
             int bufferSize = 1048576; // 1M
             char[] _bsw = new char[bufferSize];
-            byte[] buffer = new byte[bufferSize];
+            byte[] buffer = new byte[Encoding.UTF8.GetMaxByteCount(bufferSize)];
             int _bytesRead = 0;
             bool _lastBlock = false;
+            Encoder _encoder = Encoding.UTF8.GetEncoder();
 
             StreamReader _sr = new StreamReader(pathName);
 
@@ -113,16 +114,16 @@ namespace CallaLor
                     break;
                 }
 
-                buffer = Encoding.UTF8.GetBytes(_bsw, 0, _bytesRead);
+                int _byteCount = _encoder.GetBytes(_bsw, 0, _bytesRead, buffer, 0, _bytesRead != bufferSize);
                 
                 if (_bytesRead == bufferSize)
                 {
-                    sha1.TransformBlock(buffer, 0, buffer.Length, buffer, 0);
+                    sha1.TransformBlock(buffer, 0, _byteCount, buffer, 0);
                 }
                 else
                 {
                     _lastBlock = true;
-                    sha1.TransformFinalBlock(buffer, 0, buffer.Length);
+                    sha1.TransformFinalBlock(buffer, 0, _byteCount);
                 }
 
                 if (_lastBlock) { break; }

@@ -69,5 +69,7 @@ public class ComFunctionTests : IDisposable
         Assert.Equal(sha1, com.GetSHA1Hash(path, true));
         Assert.Equal(sha1, com.GetSHA1Hash(path, false));
         Assert.Equal(sha1, com.GetSHA1Hash(Write("bom", [0xEF, 0xBB, 0xBF, .. text]), false));
+        String big = Write("big", Encoding.UTF8.GetBytes(new String('a', 1048575) + "\U0001F600"));
+        Assert.Equal(com.GetSHA1Hash(big, true), com.GetSHA1Hash(big, false));
     }
 }
