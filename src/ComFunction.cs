@@ -32,9 +32,7 @@ namespace CallaLor
         {
             AlvorioCaDotNet.ComFunction com = new AlvorioCaDotNet.ComFunction();
 
-            String re = com.EncryptFile_3DES(strFilePath,strKey);
-
-            return re;
+            return com.EncryptFile_3DES(strFilePath,strKey);
         }
 
 
@@ -43,9 +41,7 @@ namespace CallaLor
         {
             AlvorioCaDotNet.ComFunction com = new AlvorioCaDotNet.ComFunction();
 
-            bool re = com.DecryptFile_3DES(strFilePath, strDestFilePath, strKey);
-
-            return re;
+            return com.DecryptFile_3DES(strFilePath, strDestFilePath, strKey);
         }
 
         public String Decrypt3DES(String SourceData, String strKey)
