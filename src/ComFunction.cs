@@ -93,9 +93,9 @@ namespace CallaLor
             sha1.Initialize();
 
             int bufferSize = 1048576; // 1M
-            char[] _bsw = new char[bufferSize];
+            char[] _chars = new char[bufferSize];
             byte[] buffer = new byte[Encoding.UTF8.GetMaxByteCount(bufferSize)];
-            int _bytesRead = 0;
+            int _charsRead = 0;
             bool _lastBlock = false;
             Encoder _encoder = Encoding.UTF8.GetEncoder();
 
@@ -105,14 +105,14 @@ namespace CallaLor
 
             while (true)
             {
-                if ((_bytesRead = _sr.Read(_bsw, 0, bufferSize)) < 0)
+                if ((_charsRead = _sr.Read(_chars, 0, bufferSize)) < 0)
                 {
                     break;
                 }
 
-                int _byteCount = _encoder.GetBytes(_bsw, 0, _bytesRead, buffer, 0, _bytesRead != bufferSize);
+                int _byteCount = _encoder.GetBytes(_chars, 0, _charsRead, buffer, 0, _charsRead != bufferSize);
                 
-                if (_bytesRead == bufferSize)
+                if (_charsRead == bufferSize)
                 {
                     sha1.TransformBlock(buffer, 0, _byteCount, buffer, 0);
                 }
